@@ -34,6 +34,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     
     public int                  intro_flg             { get; set; }             // イントロの開始フラグ
     public int                  clear_flg             { get; set; }             // クリアの表示フラグ
+    public string               str                   { get; set; }             // 押されたテキストのギミック
 
     /// <summary>
     /// スクリプトのインスタンスがロードされた時に呼ばれる関数

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Advertisements;
-using DoozySocial;
 
 public class Manager01 : GameManager {
 
@@ -37,7 +34,7 @@ public class Manager01 : GameManager {
     public GameObject st01_basket;
     public GameObject[] st01_magichand;
     [Header("[Input]")]
-    public St01_Input st01_input;
+    public St07_Input_01 st01_input;
     public GameObject[] st01_btn_input;
     public GameObject st01_input_obj;
     private IEnumerator invoke_check;

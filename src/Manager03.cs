@@ -28,7 +28,7 @@ public class Manager03 : GameManager
     public GameObject[] st03_mecha_02;
 
     public GameObject st03_input_obj;
-    public St03_Input st03_input;
+    public St07_Input_02 st03_input;
     public GameObject[] st03_input_btns;
 
     protected override void Awake()

@@ -38,7 +38,7 @@ public class Manager04 : GameManager
     
     //** 制御盤 **//
     public GameObject[] st04_cleaner_open;      //制御盤カバー開閉制御用オブジェクト
-    public St04_Input st04_input;               //デバイス入力用スクリプト
+    public St07_Input_01 st04_input;               //デバイス入力用スクリプト
     private IEnumerator invoke_check;           //入力判定用コルーチン
     #endregion
     #endregion

@@ -68,7 +68,7 @@ public class Manager05 : GameManager
 
 	[Header("オブジェクト（St05_Input）")]
 	public GameObject		st05_input_obj;					//テンキー（親）
-	public St05_Input		st05_input;						//テンキー（UIのみ）
+	public St07_Input_02	st05_input;						//テンキー（UIのみ）
 	public GameObject[]		st05_input_btns;				//ボタン
 
 

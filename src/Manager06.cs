@@ -32,7 +32,7 @@ public class Manager06 : GameManager
     public GameObject[] st06_parts_open;
     public GameObject[] st06_gun_open;
     public GameObject st06_input_obj;
-    public St06_Input st06_input;
+    public St07_Input_01 st06_input;
     public GameObject[] st06_input_btns;
 
     //build in function//

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Video;
-using UnityEngine.UI;
 using AdExtension;
 
 public class SelectManager : GameManager
