@@ -275,7 +275,7 @@ namespace UnityEngine
 
         /// <summary>Fills the null serialized fields of Unity object types with new objects named
         /// after the field, as the inspector's references would be; a MonoBehaviour already in the
-        /// scene on an object of that name is used instead.</summary>
+        /// scene on an object of that name is used instead. Other serializable fields get empty values.</summary>
         static void Fill(object target)
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
@@ -298,29 +298,33 @@ namespace UnityEngine
 
         static bool IsUnity(Type type) => typeof(Object).IsAssignableFrom(type);
 
-        static object Make(Type type, string name)
+        static object Make(Type type, string name, bool element = false)
         {
             if (type == typeof(GameObject)) return new GameObject(name);
             if (type == typeof(Sprite)) return new Sprite { name = name };
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                if (typeof(MonoBehaviour).IsAssignableFrom(type))
+                if (typeof(MonoBehaviour).IsAssignableFrom(type) && !element)
                     foreach (var o in objects.ToArray())
                         if (o.name == name && o.components.FirstOrDefault(type.IsInstanceOfType) is Component found) return found;
                 return new GameObject(name).AddComponent(type);
             }
-            if (type.IsArray && IsUnity(type.GetElementType()))
+            if (type.IsArray && !IsUnity(type.GetElementType())) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsArray)
             {
                 var array = Array.CreateInstance(type.GetElementType(), array_size);
-                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name), i);
+                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name, true), i);
                 return array;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsUnity(type.GetGenericArguments()[0]))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < array_size; i++) list.Add(Make(type.GetGenericArguments()[0], name));
+                for (int i = 0; i < array_size && IsUnity(type.GetGenericArguments()[0]); i++) list.Add(Make(type.GetGenericArguments()[0], name, true));
                 return list;
             }
+            // Unity's serializer gives every serializable class field an instance (a UnityEvent among them).
+            if (type.IsSerializable && type.IsClass && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null
+                && (type.Namespace == null || type.Namespace.StartsWith("UnityEngine"))) return Activator.CreateInstance(type);
             return null;
         }
 
