@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +8,31 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>A scene built as the example builds it, from empty PlayerPrefs (with what saved sets
-/// first), driven by the example's commands.</summary>
+/// first), driven by the example's commands; what it prints is kept in output.</summary>
 public class Play
 {
+    public readonly StringWriter output = new StringWriter();
     public readonly Host host = new Host(null);
 
     public Play(string scene, Action saved = null)
     {
-        Console.SetOut(TextWriter.Null);
+        Console.SetOut(output);
         saved?.Invoke();
         host.Load(scene);
     }
 
     public GameManager gm => host.manager;
 
+    /// <summary>Runs the commands; "tap*N" pages N text lines, "back" presses back.</summary>
     public Play Do(params string[] commands)
     {
-        foreach (var command in commands) host.Do(command);
+        foreach (var command in commands)
+        {
+            if (command.StartsWith("tap*"))
+                for (int i = int.Parse(command.Substring(4)); i > 0; i--) { host.Do("call BtnManager.BtnTap"); host.Do("wait 0.3"); }
+            else host.Do(command == "back" ? "call BtnManager.BtnBack" : command);
+            host.Do("wait 0.5");
+        }
         return this;
     }
 

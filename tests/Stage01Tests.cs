@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class Stage01Tests
+{
+    /// <summary>Stage 1 from its intro to the clear text's last line.</summary>
+    public static readonly string[] to_clear_text =
+    {
+        "wait 8", "tap*1", "wait 4", "tap*2", "back",
+        "call BtnManager.BtnMove right", "wait 4", "tap*1", "wait 4", "tap*8", "wait 5", "tap*1", "back", "back",
+        "tap Sc01_Desk", "tap St01_Gear", "back", "back",
+        "tap Sc01_Machine", "call BtnManager.BtnItem 0", "tap St01_Set_Gear", "back", "tap St01_Lever", "wait 5", "back", "back",
+        "tap Sc01_Desk", "tap St01_Sharpener", "back", "back", "tap Sc01_Desk", "tap St01_Pen", "back", "back",
+        "call BtnManager.BtnItem 0", "call BtnManager.BtnItem 0", "call BtnManager.BtnItem 1", "tap Up_Sharpener_01", "wait 3", "back", "back",
+        "tap Sc01_Sketch", "tap St01_Sketchbook_01", "tap St01_Sketchbook_02", "wait 1", "back", "back",
+        "call BtnManager.BtnMove left", "wait 3", "call BtnManager.BtnMove right", "wait 5", "back",
+        "tap Sc00_Chara", "call BtnManager.BtnItem 0", "tap Sc00_Up_Chara", "wait 4", "tap*2",
+    };
+
+    [Fact]
+    public void Stage1ReachesItsClear()
+    {
+        var play = new Play("Stage01").Do(to_clear_text).Do("back", "wait 6");
+        Assert.True(play.gm.ui.clear.obj.activeSelf);
+        Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LastStage"));
+        Assert.Contains("[post] clearstage=1", play.output.ToString());
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void TheDialOpensTheDrawerOnlyOnItsAnswer()
+    {
+        var play = new Play("Stage01").Do("wait 8", "tap Sc01_Cabinet", "tap Sc01_Drawer_Close");
+        Assert.False(play.gm.up_screen.sc01_drawer_open[0].activeSelf);
+        play.Do("tap St01_Dial_0", "tap St01_Dial_0", "wait 1");
+        Assert.False(play.gm.btn.bottom_limiter);
+        play.Do("tap St01_Dial_0", "tap St01_Dial_1", "tap St01_Dial_2", "tap St01_Dial_2", "tap St01_Dial_2", "tap St01_Dial_2",
+            "tap St01_Dial_3", "tap St01_Dial_3", "wait 2", "tap Sc01_Drawer_Close");
+        Assert.True(play.gm.up_screen.sc01_drawer_open[0].activeSelf);
+        play.NoErrors();
+    }
+}
