@@ -41,6 +41,16 @@ public class CommonTests
     }
 
     [Fact]
+    public void AGimmickTagActsAsItsLineStarts()
+    {
+        var play = Started();
+        Assert.Equal(0, play.gm.intro_flg);
+        play.host.Do("call BtnManager.BtnTap");
+        Assert.Equal(1, play.gm.intro_flg);
+        Assert.Contains("Intro_01 1", play.gm.ui.text.text_labels.text);
+    }
+
+    [Fact]
     public void ItemsFillSlotsSelectZoomAndEmpty()
     {
         var play = Started().Do("tap St01_Sharpener", "tap St01_Pen");

@@ -7,7 +7,7 @@ public class Stage01Tests
     public static readonly string[] to_clear_text =
     {
         "wait 8", "tap*1", "wait 4", "tap*2", "back",
-        "call BtnManager.BtnMove right", "wait 4", "tap*1", "wait 4", "tap*8", "wait 5", "tap*1", "back", "back",
+        "call BtnManager.BtnMove right", "wait 4", "tap*1", "wait 4", "tap*8", "wait 5", "tap*1", "back", "back", "back",
         "tap Sc01_Desk", "tap St01_Gear", "back", "back",
         "tap Sc01_Machine", "call BtnManager.BtnItem 0", "tap St01_Set_Gear", "back", "tap St01_Lever", "wait 5", "back", "back",
         "tap Sc01_Desk", "tap St01_Sharpener", "back", "back", "tap Sc01_Desk", "tap St01_Pen", "back", "back",
@@ -39,5 +39,70 @@ public class Stage01Tests
             "tap St01_Dial_3", "tap St01_Dial_3", "wait 2", "tap Sc01_Drawer_Close");
         Assert.True(play.gm.up_screen.sc01_drawer_open[0].activeSelf);
         play.NoErrors();
+    }
+}
+
+public class Stage01PlayTests
+{
+    static Play AfterIntro() => new Play("Stage01").Do("wait 8", "tap*1", "wait 4", "tap*2", "back");
+
+    [Fact]
+    public void RoomsMoveWithTheirLabelButtonsAndAmbient()
+    {
+        var play = AfterIntro();
+        Assert.Contains("room 1 Room 1", play.Look());
+        Assert.Contains("buttons: move right\n", play.Look());
+        play.host.Do("call BtnManager.BtnMove right");
+        Assert.False(play.gm.ui.tool.top.obj.activeSelf);
+        play.Do("wait 4", "tap*1", "wait 4", "tap*8", "wait 5", "tap*1", "back", "back", "back");
+        Assert.Contains("room 0 Room 0", play.Look());
+        Assert.Contains("buttons: move left\n", play.Look());
+        Assert.True(AudioController.IsPlaying("bgs_forest"));
+        play.Do("tap Sc05_Move", "wait 3");
+        Assert.Contains("buttons: move center\n", play.Look());
+        Assert.True(AudioController.IsPlaying("bgs_cave"));
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void HintTabsStayLockedUntilTheAdUnlocksThem()
+    {
+        var play = AfterIntro().Do("call BtnManager.BtnHint");
+        Assert.Contains("shown: hint tab 0: hint01 for stage 1 (placeholder)", play.Look());
+        Assert.Contains("ads: 上段レクタングル", play.Look());
+        play.Do("call BtnManager.BtnHintTab 2");
+        Assert.Contains("hint tab 2 (locked)", play.Look());
+        play.Do("call UI_Hint.HintAdsCansel");
+        Assert.Contains("hint tab 0:", play.Look());
+        play.Do("call BtnManager.BtnHintTab 2", "call UI_Hint.HintAds");
+        Assert.Contains("hint tab 2: answer for stage 1 (placeholder)", play.Look());
+        play.Do("call BtnManager.BtnHintTab 1");
+        Assert.Contains("hint tab 1: hint02 for stage 1 (placeholder)", play.Look());
+        play.Do("call BtnManager.BtnHintClose");
+        Assert.Contains("ads: 上段バナー, 下段バナー", play.Look());
+    }
+
+    [Fact]
+    public void PauseMenuSwapsBannerAndRectangle()
+    {
+        var play = AfterIntro().Do("call BtnManager.BtnMenu");
+        Assert.Contains("shown: menu\nads: レクタングル\n", play.Look());
+        play.Do("call BtnManager.BtnMenuClose", "pause", "resume");
+        Assert.Contains("ads: 上段バナー, 下段バナー\n", play.Look());
+        Assert.Contains("[sound] pause all", play.output.ToString());
+        Assert.Contains("[sound] resume all\n[ad] interstitial", play.output.ToString());
+    }
+
+    [Theory]
+    [InlineData("Next", "Stage02")]
+    [InlineData("Retry", "Stage01")]
+    [InlineData("Select", "Select")]
+    [InlineData("Title", "Title")]
+    public void AfterTheClearTheJointScreenMovesOn(string button, string scene)
+    {
+        var play = new Play("Stage01").Do(Stage01Tests.to_clear_text).Do("back", "wait 6", "call BtnManager.BtnClear", "wait 3");
+        Assert.True(play.gm.ui.joint.obj.activeSelf);
+        play.Do("call BtnManager.BtnScene " + button, "wait 2");
+        Assert.Equal(scene, Engine.SceneName);
     }
 }
