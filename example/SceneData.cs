@@ -6,7 +6,7 @@
 //   closeup NAME...           close-ups (UpscreenManager.objects), each with a room object of its name to tap
 //   item NAME TEXT            an item's description
 //   add OBJECT Type           a component on a scene object, added after the manager
-//   set PATH VALUE            a serialized value (a list: comma-separated)
+//   set PATH VALUE            a serialized value (a list or a Vector3: comma-separated)
 //   size PATH N               the length of an array of scene objects
 //   name PATH NAME            a scene object's name
 //   wire PATH Method [ARG]    a UnityEvent that calls the scene manager's method
