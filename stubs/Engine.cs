@@ -32,6 +32,8 @@ namespace UnityEngine
         internal static bool pointer_down;
         internal static GameObject pointer_target;
         static GameObject pending_tap;
+        static bool pending_hold, pending_release;
+        static GameObject held, hovered;
 
         /// <summary>Errors logged, an exception in a message or a coroutine among them.</summary>
         public static readonly List<string> errors = new List<string>();
@@ -53,8 +55,8 @@ namespace UnityEngine
             coroutines.Clear();
             contacts.Clear();
             pending_scene = null;
-            pending_tap = pointer_target = null;
-            pointer_down = false;
+            pending_tap = pointer_target = held = hovered = null;
+            pointer_down = pending_hold = pending_release = false;
             scene_name = name;
             Builder?.Invoke(name);
         }
@@ -91,20 +93,39 @@ namespace UnityEngine
                 if (Live(b)) Send(b, "FixedUpdate");
             foreach (var (a, b, trigger) in contacts.ToArray()) Contact(a, b, trigger, "Stay");
 
+            // The pointer, before Update as in Unity: a release of the held object, a press (held
+            // if hittable), or else a drag of the held object; then OnMouseOver while the pointer is
+            // at the held object's position, OnMouseExit once when it isn't.
+            if (pending_release)
+            {
+                pending_release = false;
+                if (held != null) SendAll(held, "OnMouseUp");
+                held = null;
+            }
             if (pending_tap != null)
             {
                 pointer_target = pending_tap;
                 pending_tap = null;
                 pointer_down = true;
                 pointer = pointer_target.transform.position;
-                if (Hittable(pointer_target)) SendAll(pointer_target, "OnMouseDown");
+                if (Hittable(pointer_target)) SendAll(held = pointer_target, "OnMouseDown");
             }
+            else if (held != null) SendAll(held, "OnMouseDrag");
+            var over = held != null && held.transform.position.x == pointer.x && held.transform.position.y == pointer.y ? held : null;
+            if (hovered != null && hovered != over) SendAll(hovered, "OnMouseExit");
+            hovered = over;
+            if (over != null) SendAll(over, "OnMouseOver");
             foreach (var b in behaviours.ToArray())
                 if (Live(b)) Send(b, "Update");
             if (pointer_down)
             {
-                if (Hittable(pointer_target)) SendAll(pointer_target, "OnMouseUp");
-                pointer_down = false;
+                // A tap lets go on its own frame; a drag's press stays held.
+                if (!pending_hold)
+                {
+                    if (held != null) SendAll(held, "OnMouseUp");
+                    held = null;
+                }
+                pointer_down = pending_hold = false;
                 pointer_target = null;
             }
 
@@ -116,7 +137,8 @@ namespace UnityEngine
         }
 
         /// <summary>A tap on the named object next frame; a name the scene doesn't hold yet is added
-        /// first, as the scene would hold it.</summary>
+        /// first, as the scene would hold it. A tap lets go of a held object first; a tap on it
+        /// only lets go.</summary>
         public static GameObject Tap(string name)
         {
             GameObject target = null;
@@ -126,19 +148,25 @@ namespace UnityEngine
                     target ??= o;
                     if (Hittable(o)) { target = o; break; }
                 }
-            pending_tap = target ?? new GameObject(name);
-            return pending_tap;
+            target ??= new GameObject(name);
+            pending_release = held != null;
+            if (target != held) pending_tap = target;
+            return target;
         }
 
-        /// <summary>Holds the object, moves the pointer to (x, y) and lets go, in one frame.</summary>
+        /// <summary>Moves the pointer to (x, y) for a frame with the object held; an object not held
+        /// yet is pressed first, a frame with the pointer at its position. It stays held until a tap.</summary>
         public static void Drag(GameObject target, float x, float y)
         {
-            pointer = target.transform.position;
-            if (!Hittable(target)) return;
-            SendAll(target, "OnMouseDown");
+            if (held != target)
+            {
+                pending_release = held != null;
+                pending_tap = target;
+                pending_hold = true;
+                Frame();
+            }
             pointer = new Vector3(x, y, pointer.z);
-            SendAll(target, "OnMouseDrag");
-            SendAll(target, "OnMouseUp");
+            Frame();
         }
 
         /// <summary>Two objects meet (a collision, or a trigger) and stay in contact until Part.</summary>
