@@ -36,6 +36,13 @@ public class Play
         return this;
     }
 
+    /// <summary>Runs the commands as they are, with no wait between them.</summary>
+    public Play Just(params string[] commands)
+    {
+        foreach (var command in commands) host.Do(command);
+        return this;
+    }
+
     public string Look() => host.Look();
 
     /// <summary>No error was logged, by a message or a coroutine.</summary>
