@@ -265,12 +265,13 @@ namespace UnityEngine
         {
             if (routine == null) return;
             foreach (var c in coroutines)
-                if (c.routine == routine) c.done = true;
+                if (c.routine == routine) c.done = c.stopped = true;
         }
 
         static bool Ready(Coroutine c)
         {
-            if (c.wait_for != null) return c.wait_for.done;
+            // What waits on a stopped coroutine is never resumed.
+            if (c.wait_for != null) return c.wait_for.done && !c.wait_for.stopped;
             if (c.resume_time >= 0) return time >= c.resume_time - 0.0001f;
             return frame > c.frame;
         }

@@ -311,7 +311,7 @@ namespace UnityEngine
     {
         internal readonly IEnumerator routine;
         internal readonly MonoBehaviour owner;
-        internal bool done;
+        internal bool done, stopped;
         internal int frame;
         internal float resume_time;
         internal Coroutine wait_for;
