@@ -275,7 +275,8 @@ namespace UnityEngine
 
         /// <summary>Fills the null serialized fields of Unity object types with new objects named
         /// after the field, as the inspector's references would be; a MonoBehaviour already in the
-        /// scene on an object of that name is used instead.</summary>
+        /// scene on an object of that name is used instead. A UnityEvent is made empty, as Unity's
+        /// serializer makes it.</summary>
         static void Fill(object target)
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
@@ -302,6 +303,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return new GameObject(name);
             if (type == typeof(Sprite)) return new Sprite { name = name };
+            if (type == typeof(Events.UnityEvent)) return new Events.UnityEvent();
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 if (typeof(MonoBehaviour).IsAssignableFrom(type))
