@@ -9,7 +9,8 @@
 //   set PATH VALUE            a serialized value (a list: comma-separated)
 //   size PATH N               the length of an array of scene objects
 //   name PATH NAME            a scene object's name
-//   wire PATH Method [ARG]    a UnityEvent that calls the scene manager's method
+//   wire PATH [Type.]Method [ARG]  a UnityEvent that calls the scene manager's method (or, with
+//                             Type, the method of the scene's component of that type)
 //   hide NAME|PATH...         objects that start hidden
 //   nocollider NAME|PATH...   objects whose collider starts off
 //   text EVENT                a text event; its entries follow, one a line:
