@@ -299,14 +299,15 @@ namespace UnityEngine
 
         static bool IsUnity(Type type) => typeof(Object).IsAssignableFrom(type);
 
-        static object Make(Type type, string name)
+        /// <summary>An element of an array or list is always an object of its own.</summary>
+        static object Make(Type type, string name, bool element = false)
         {
             if (type == typeof(GameObject)) return new GameObject(name);
             if (type == typeof(Sprite)) return new Sprite { name = name };
             if (type == typeof(Events.UnityEvent)) return new Events.UnityEvent();
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                if (typeof(MonoBehaviour).IsAssignableFrom(type))
+                if (typeof(MonoBehaviour).IsAssignableFrom(type) && !element)
                     foreach (var o in objects.ToArray())
                         if (o.name == name && o.components.FirstOrDefault(type.IsInstanceOfType) is Component found) return found;
                 return new GameObject(name).AddComponent(type);
@@ -314,13 +315,13 @@ namespace UnityEngine
             if (type.IsArray && IsUnity(type.GetElementType()))
             {
                 var array = Array.CreateInstance(type.GetElementType(), array_size);
-                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name), i);
+                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name, true), i);
                 return array;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsUnity(type.GetGenericArguments()[0]))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < array_size; i++) list.Add(Make(type.GetGenericArguments()[0], name));
+                for (int i = 0; i < array_size; i++) list.Add(Make(type.GetGenericArguments()[0], name, true));
                 return list;
             }
             return null;
