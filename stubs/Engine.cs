@@ -327,6 +327,7 @@ namespace UnityEngine
 
         static bool IsUnity(Type type) => typeof(Object).IsAssignableFrom(type);
 
+        /// <summary>An element of an array or list is always an object of its own.</summary>
         static object Make(Type type, string name, bool element = false)
         {
             if (type == typeof(GameObject)) return new GameObject(name);
