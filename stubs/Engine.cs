@@ -302,6 +302,8 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return new GameObject(name);
             if (type == typeof(Sprite)) return new Sprite { name = name };
+            // Unity's serializer never leaves a serialized UnityEvent null: an empty one.
+            if (type == typeof(Events.UnityEvent)) return new Events.UnityEvent();
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 if (typeof(MonoBehaviour).IsAssignableFrom(type))
