@@ -298,7 +298,9 @@ namespace UnityEngine
 
         static bool IsUnity(Type type) => typeof(Object).IsAssignableFrom(type);
 
-        static object Make(Type type, string name)
+        /// <summary>single: a field of its own, which may be a MonoBehaviour the scene already holds; the
+        /// elements of an array or list are each their own object.</summary>
+        static object Make(Type type, string name, bool single = true)
         {
             if (type == typeof(GameObject)) return new GameObject(name);
             if (type == typeof(Sprite)) return new Sprite { name = name };
@@ -306,7 +308,7 @@ namespace UnityEngine
             if (type == typeof(Events.UnityEvent)) return new Events.UnityEvent();
             if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                if (typeof(MonoBehaviour).IsAssignableFrom(type))
+                if (single && typeof(MonoBehaviour).IsAssignableFrom(type))
                     foreach (var o in objects.ToArray())
                         if (o.name == name && o.components.FirstOrDefault(type.IsInstanceOfType) is Component found) return found;
                 return new GameObject(name).AddComponent(type);
@@ -314,13 +316,13 @@ namespace UnityEngine
             if (type.IsArray && IsUnity(type.GetElementType()))
             {
                 var array = Array.CreateInstance(type.GetElementType(), array_size);
-                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name), i);
+                for (int i = 0; i < array_size; i++) array.SetValue(Make(type.GetElementType(), name, false), i);
                 return array;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && IsUnity(type.GetGenericArguments()[0]))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < array_size; i++) list.Add(Make(type.GetGenericArguments()[0], name));
+                for (int i = 0; i < array_size; i++) list.Add(Make(type.GetGenericArguments()[0], name, false));
                 return list;
             }
             return null;
