@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -49,11 +48,9 @@ public class EndingTests
     public void ReviewOpensTheReviewAddressOutsideTheInterstitial()
     {
         var play = new Play("Result").Do("wait 1");
-        var output = new StringWriter();
-        System.Console.SetOut(output);
         AdInterstitial.IsExclusion = false;
         play.Do("call Review.PreReview");
-        Assert.Contains("[url] https://review.example/app", output.ToString());
+        Assert.Contains("[url] https://review.example/app", play.output.ToString());
         Assert.True(AdInterstitial.IsExclusion);
         Assert.Equal(1, PlayerPrefs.GetInt("ReviewFin"));
         play.NoErrors();
