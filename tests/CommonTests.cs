@@ -82,6 +82,9 @@ public class CommonTests
         Assert.Equal("Sc01_Cabinet", play.gm.up_screen.prev_up);
         play.Do("back");
         Assert.Equal("Sc01_Cabinet", play.gm.up_screen.now_up);
+        play.gm.UpscreenChange("Sc01_ShelfLock");
+        Assert.Equal("Sc01_ShelfLock", play.gm.up_screen.now_up);
+        Assert.Equal(string.Empty, play.gm.up_screen.prev_up);
         play.Do("back");
         Assert.Equal(string.Empty, play.gm.up_screen.now_up);
         Assert.True(play.gm.ui.tool.move.obj.activeSelf);
