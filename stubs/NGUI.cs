@@ -54,7 +54,7 @@ public class UIScrollView : MonoBehaviour
 public abstract class UITweener : MonoBehaviour
 {
     public float duration { get; set; } = 1f;
-    public float factor { get; private set; }
+    float factor;
     int direction;
 
     public void PlayForward() => Play(1);

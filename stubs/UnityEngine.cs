@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Net;
 
 namespace UnityEngine
@@ -57,8 +56,6 @@ namespace UnityEngine
             if (typeof(T).IsAbstract || !typeof(Component).IsAssignableFrom(typeof(T))) return default;
             return (T)(object)AddComponent(typeof(T));
         }
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         /// <summary>The component if the object holds one, without adding it.</summary>
         public T Holds<T>() where T : Component
@@ -229,7 +226,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.delta;
-        public static float time => Engine.time;
     }
 
     public static class Random
@@ -281,7 +277,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float value = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : value;
         public static string GetString(string key, string value = "") => values.TryGetValue(key, out var v) && v is string s ? s : value;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
 
         static void Set(string key, object value)
@@ -325,11 +320,10 @@ namespace UnityEngine
         public WWW(string url)
         {
             try { text = File.ReadAllText(new Uri(url).LocalPath); }
-            catch (Exception e) { error = e.Message; text = string.Empty; }
+            catch (IOException) { text = string.Empty; }
         }
 
         public string text { get; }
-        public string error { get; }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 
