@@ -314,7 +314,7 @@ namespace UnityEngine
                     var value = field.GetValue(target);
                     if (field.FieldType.IsValueType)
                     {
-                        if (field.FieldType.IsSerializable && !field.FieldType.IsPrimitive && !field.FieldType.IsEnum && field.FieldType.Namespace == null)
+                        if (field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.Namespace == null)
                         {
                             Fill(value);
                             field.SetValue(target, value);
@@ -353,7 +353,7 @@ namespace UnityEngine
                 return list;
             }
             // Unity's serializer gives every serializable class field an instance (a UnityEvent among them).
-            if (type.IsSerializable && type.IsClass && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null
+            if (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null
                 && (type.Namespace == null || type.Namespace.StartsWith("UnityEngine"))) return Activator.CreateInstance(type);
             return null;
         }

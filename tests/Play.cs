@@ -23,18 +23,22 @@ public class Play
 
     public GameManager gm => host.manager;
 
-    /// <summary>Runs the commands; "tap*N" pages N text lines, "back" presses back.</summary>
+    /// <summary>Runs the commands, each given 0.5 s: "tap*N" pages N text lines, "next" one, "back"
+    /// presses back, "item N" slot N; a script is the commands split by ';'.</summary>
     public Play Do(params string[] commands)
     {
         foreach (var command in commands)
         {
             if (command.StartsWith("tap*"))
                 for (int i = int.Parse(command.Substring(4)); i > 0; i--) { host.Do("call BtnManager.BtnTap"); host.Do("wait 0.3"); }
-            else host.Do(command == "back" ? "call BtnManager.BtnBack" : command);
+            else host.Do(command == "next" ? "call BtnManager.BtnTap" : command == "back" ? "call BtnManager.BtnBack"
+                : command.StartsWith("item ") ? "call BtnManager.BtnItem " + command.Substring(5) : command);
             host.Do("wait 0.5");
         }
         return this;
     }
+
+    public Play Script(string script) => Do(script.Split(';', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries));
 
     /// <summary>Runs the commands as they are, with no wait between them.</summary>
     public Play Just(params string[] commands)

@@ -4,9 +4,7 @@ using Xunit;
 
 public class Stage567Tests
 {
-    // "next" pages the text, "back" closes it or the close-up, "item N" selects slot N.
-    static Play Run(string scene, string commands) => new Play(scene).Do(Array.ConvertAll(commands.Split(';', StringSplitOptions.TrimEntries),
-        c => c == "next" ? "call BtnManager.BtnTap" : c == "back" ? "call BtnManager.BtnBack" : c.StartsWith("item ") ? "call BtnManager.BtnItem " + c.Substring(5) : c));
+    static Play Run(string scene, string commands) => new Play(scene).Script(commands);
 
     [Fact]
     public void Stage05PlaysFromItsIntroToItsClear()
