@@ -7,7 +7,11 @@ public class SceneTests
     [Fact]
     public void TitleButtonsLoadOpeningAndSelect()
     {
-        var play = new Play("Title").Do("wait 2", "call BtnManager.BtnScene Start", "wait 2");
+        var play = new Play("Title");
+        Assert.Contains("screen: black", play.Look());
+        play.Do("wait 2");
+        Assert.DoesNotContain("screen: black", play.Look());
+        play.Do("call BtnManager.BtnScene Start", "wait 2");
         Assert.Equal("Opening", Engine.SceneName);
         play = new Play("Title").Do("wait 2", "call BtnManager.BtnScene Select", "wait 2");
         Assert.Equal("Select", Engine.SceneName);
