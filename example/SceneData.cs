@@ -4,6 +4,7 @@
 //   start N                   GameManager.start_location
 //   room N LABEL              the name of room N
 //   closeup NAME...           close-ups (UpscreenManager.objects), each with a room object of its name to tap
+//                             (a scene object of that name, or else one made for it)
 //   item NAME TEXT            an item's description
 //   add OBJECT Type           a component on a scene object, added after the manager
 //   set PATH VALUE            a serialized value (a list or a Vector3: comma-separated)

@@ -65,6 +65,13 @@ public class Stage01PlayTests
     }
 
     [Fact]
+    public void APickedUpMagicHandIsGoneFromTheRoom()
+    {
+        var play = AfterIntro().Do("tap St01_MagicHand", "back", "back", "tap St01_MagicHand");
+        Assert.Equal(new[] { "item_arm_01", "" }, play.gm.item.box_state[..2]);
+    }
+
+    [Fact]
     public void HintTabsStayLockedUntilTheAdUnlocksThem()
     {
         var play = AfterIntro().Do("call BtnManager.BtnHint");

@@ -54,7 +54,18 @@ public class Stage234Tests
         play.Script("back; tap St02_Key_2; wait 0.1; tap St02_Key_0; wait 0.1; tap St02_Key_1; wait 0.1; tap St02_Key_2; wait 0.1; tap St02_Key_Check; wait 0.1; wait 1.5");
         Assert.False(gm.st02_input_obj.activeSelf);
         Assert.True(gm.st02_basket_open[1].GetComponent<Collider>().enabled);
+        play.Script("back; back; tap St02_Input");
+        Assert.Equal(string.Empty, gm.up_screen.now_up);
         play.NoErrors();
+    }
+
+    [Fact]
+    public void TheMemoOpensOnceTheIntroIsOver()
+    {
+        var play = Run("Stage02", "wait 8; tap St02_Hint");
+        Assert.NotEqual("St02_Hint", play.gm.up_screen.now_up);
+        play.Script("next; wait 0.5; wait 2; next; wait 0.5; wait 4.5; next; wait 0.5; back; back; tap St02_Hint");
+        Assert.Equal("St02_Hint", play.gm.up_screen.now_up);
     }
 
     [Fact]

@@ -6,21 +6,33 @@ public class Stage567Tests
 {
     static Play Run(string scene, string commands) => new Play(scene).Script(commands);
 
+    /// <summary>Stage 5 from its intro to the chain's keypad, open.</summary>
+    const string stage05_to_keypad = "wait 8;next;wait 0.5;next;wait 0.5;next;wait 0.5;next;wait 0.5;back"
+        + ";tap St05_Scoop;wait 0.5;back;back;call BtnManager.BtnMove right;wait 2.5;next;wait 0.5;back"
+        + ";item 0;tap Sc05_Hole;wait 2.5;back;tap St05_Wheel;wait 0.5;back;back"
+        + ";tap Sc05_Move;wait 2.5;tap St05_Trolley;wait 0.5;back;item 0;tap St05_Up_Trolley;wait 7;tap St05_Key;wait 0.5;back;back"
+        + ";tap Sc04_Shack;item 0;tap St05_Lock;wait 1.5;back;tap St05_Input";
+
     [Fact]
     public void Stage05PlaysFromItsIntroToItsClear()
     {
         // Three strikes on each rock: the gem lies under the one Start picked at random.
         var rocks = "";
         for (int i = 1; i <= 9; i++) rocks += ";tap St05_Rock_0" + (i + 2) / 3 + ";wait 1.2";
-        var play = Run("Stage05", "wait 8;next;wait 0.5;next;wait 0.5;next;wait 0.5;next;wait 0.5;back"
-            + ";tap St05_Scoop;wait 0.5;back;back;call BtnManager.BtnMove right;wait 2.5;next;wait 0.5;back"
-            + ";item 0;tap Sc05_Hole;wait 2.5;back;tap St05_Wheel;wait 0.5;back;back"
-            + ";tap Sc05_Move;wait 2.5;tap St05_Trolley;wait 0.5;back;item 0;tap St05_Up_Trolley;wait 7;tap St05_Key;wait 0.5;back;back"
-            + ";tap Sc04_Shack;item 0;tap St05_Lock;wait 1.5;back"
-            + ";tap St05_Input;tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_0;wait 0.1;tap St05_Input_Btn_1;wait 0.1;tap St05_Input_Btn_2;wait 0.1"
+        var play = Run("Stage05", stage05_to_keypad
+            + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_0;wait 0.1;tap St05_Input_Btn_1;wait 0.1;tap St05_Input_Btn_2;wait 0.1"
             + ";tap St05_Input_Btn_Check;wait 3.5;back;back;back;item 0" + rocks
             + ";tap St05_Stone;wait 0.5;back;back;item 1;tap St05_Trader;wait 4;next;wait 3;next;wait 8;next;wait 0.5;back;wait 4");
         Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage5", string.Empty));
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void Stage05KeypadTakesAFifthKeyThenRefusesTheCode()
+    {
+        var play = Run("Stage05", stage05_to_keypad + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_0;wait 0.1;tap St05_Input_Btn_1;wait 0.1"
+            + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_1;wait 0.1;tap St05_Input_Btn_Check;wait 1.5");
+        Assert.Equal("Common_01 4", play.gm.ui.text.text_labels.text);
         play.NoErrors();
     }
 
@@ -55,6 +67,16 @@ public class Stage567Tests
             + ";tap St07_Input_02_Btn_Check;wait 9;next;wait 0.5;back;wait 3");
         Assert.Equal("Clear", PlayerPrefs.GetString("ClearStage7", string.Empty));
         Assert.Equal("Ending", Engine.SceneName);
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void Stage07BrokenRockAndHiddenLockTakeNoTap()
+    {
+        var play = Run("Stage07", "wait 8;next;wait 0.5;next;wait 0.5;back;tap St07_Input_01");
+        Assert.Equal(string.Empty, play.gm.up_screen.now_up);
+        play.Script("item 0;tap Sc07_Rock_Top;wait 1.2;tap Sc07_Rock_Top;wait 1.2;tap Sc07_Rock_Top;wait 1.2;back;tap Sc07_Rock_Top;wait 1.2");
+        Assert.Equal(3, play.output.ToString().Split("[sound] pickel_").Length - 1);
         play.NoErrors();
     }
 
