@@ -15,7 +15,7 @@
 //   hide NAME|PATH...         objects that start hidden
 //   nocollider NAME|PATH...   objects whose collider starts off
 //   text EVENT                a text event; its entries follow, one a line:
-//   - CHARACTER SITUATION POSITION [#RRGGBB] | TEXT | TAG[=TARGET] | ...
+//   - CHARACTER SITUATION POSITION [#RRGGBB] [face=NAME] | TEXT | TAG[=TARGET] | ...
 //   - End
 // PATH is Type.field[.field][i] on the scene's component of that type, or Object:Type.field on the
 // one on that object.
@@ -80,7 +80,14 @@ public class SceneData
     {
         var part = line.Split('|');
         var head = part[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var entry = new TextParameter { character = Enum.Parse<SelectCharacter>(head[0]) };
+        Sprite face = null;
+        if (head[^1].StartsWith("face="))
+        {
+            // A blank placeholder sprite of that name, as missing art is.
+            face = new Sprite { name = head[^1].Substring(5) };
+            head = head[..^1];
+        }
+        var entry = new TextParameter { character = Enum.Parse<SelectCharacter>(head[0]), face = face };
         if (head.Length > 1) entry.situation = Enum.Parse<SelectSituation>(head[1]);
         if (head.Length > 2) entry.text_position = int.Parse(head[2]);
         if (head.Length > 3)

@@ -327,7 +327,8 @@ namespace UnityEngine
 
         static bool IsUnity(Type type) => typeof(Object).IsAssignableFrom(type);
 
-        /// <summary>An element of an array or list is always an object of its own.</summary>
+        /// <summary>An element of an array or list is always an object of its own; a list's elements
+        /// have names of their own (Sprites_0, Sprites_1...), an array's share the field's.</summary>
         static object Make(Type type, string name, bool element = false)
         {
             if (type == typeof(GameObject)) return new GameObject(name);
@@ -349,7 +350,7 @@ namespace UnityEngine
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < array_size && IsUnity(type.GetGenericArguments()[0]); i++) list.Add(Make(type.GetGenericArguments()[0], name, true));
+                for (int i = 0; i < array_size && IsUnity(type.GetGenericArguments()[0]); i++) list.Add(Make(type.GetGenericArguments()[0], name + "_" + i, true));
                 return list;
             }
             // Unity's serializer gives every serializable class field an instance (a UnityEvent among them).

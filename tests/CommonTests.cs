@@ -41,6 +41,15 @@ public class CommonTests
     }
 
     [Fact]
+    public void ALineShowsItsSpeakerInItsPlaceWithItsFace()
+    {
+        var play = Started();
+        Assert.DoesNotContain("chara:", play.Look());
+        play.Do("tap*1", "wait 4");
+        Assert.Contains("chara: Girl left face girl_face_01\n", play.Look());
+    }
+
+    [Fact]
     public void AGimmickTagActsAsItsLineStarts()
     {
         var play = Started();

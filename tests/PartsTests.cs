@@ -63,6 +63,16 @@ public class PartsTests
     }
 
     [Fact]
+    public void SpriteChangesByNumberAndNameAndSaysWhichShows()
+    {
+        var play = new Play("Title").Just("add Face SpriteController", "call SpriteController.ChangeNum 2", "call SpriteController.GetNowSpriteNum",
+            "call SpriteController.Change Sprites_1", "call SpriteController.GetNowSprite");
+        Assert.Contains("GetNowSpriteNum\n2\n", play.output.ToString());
+        Assert.Contains("GetNowSprite\nSprites_1\n", play.output.ToString());
+        play.NoErrors();
+    }
+
+    [Fact]
     public void VideoMovesAsCalledAndStopsAtEitherEnd()
     {
         var play = new Play("Title").Just("add Screen VideoController", "wait 0.02", "call VideoController.Play", "wait 0.8");
