@@ -20,18 +20,18 @@ public class St02_Input : MonoBehaviour {
 		}else if(num == 101){
 			TenkeyReset();
 		}else{
-			if(input_cnt <= input_max){
+			if(input_cnt < input_max){
 				input_cnt ++;
 				// Digits must be 0 to 9, because NumberDisplay reads one character per slot.
 				input_text += num;
 				NumberDisplay();
-			}
 
-			// The check fires exactly when the count reaches input_max, for example on the fourth
-			// digit when input_max is 4.
-			if(autocheck && input_cnt == input_max){
-				TenkeyCheck();
-			}	
+				// The check fires exactly when the count reaches input_max, for example on the fourth
+				// digit when input_max is 4.
+				if(autocheck && input_cnt == input_max){
+					TenkeyCheck();
+				}
+			}
 		}
 	}
 

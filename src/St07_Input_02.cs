@@ -33,18 +33,18 @@ public class St07_Input_02 : MonoBehaviour
 		// 数字ボタン
 		else
 		{
-			if (input_cnt <= input_max)
+			if (input_cnt < input_max)
 			{
 				input_cnt++;
 				// input_text starts null, and concatenation treats null as empty, so the first
 				// digit 3 gives "3".
 				input_text += num;
 				NumberDisplay();
-			}
-			// Auto-check fires only when the count equals input_max exactly.
-			if (autocheck && input_cnt == input_max)
-			{
-				TenkeyCheck();
+				// Auto-check fires only when the count equals input_max exactly.
+				if (autocheck && input_cnt == input_max)
+				{
+					TenkeyCheck();
+				}
 			}
 		}
 	}

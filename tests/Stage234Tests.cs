@@ -51,7 +51,7 @@ public class Stage234Tests
         Assert.Equal(string.Empty, gm.st02_input.input_text);
         Assert.Equal("Common_01 4", gm.ui.text.text_labels.text);
         Assert.True(gm.st02_input_obj.activeSelf);
-        play.Script("back; tap St02_Key_2; wait 0.1; tap St02_Key_0; wait 0.1; tap St02_Key_1; wait 0.1; tap St02_Key_2; wait 0.1; tap St02_Key_Check; wait 0.1; wait 1.5");
+        play.Script("back; tap St02_Key_2; wait 0.1; tap St02_Key_0; wait 0.1; tap St02_Key_1; wait 0.1; tap St02_Key_2; wait 0.1; tap St02_Key_1; wait 0.1; tap St02_Key_Check; wait 0.1; wait 1.5");
         Assert.False(gm.st02_input_obj.activeSelf);
         Assert.True(gm.st02_basket_open[1].GetComponent<Collider>().enabled);
         play.Script("back; back; tap St02_Input");

@@ -28,11 +28,13 @@ public class Stage567Tests
     }
 
     [Fact]
-    public void Stage05KeypadTakesAFifthKeyThenRefusesTheCode()
+    public void Stage05KeypadTakesNoFifthKey()
     {
         var play = Run("Stage05", stage05_to_keypad + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_0;wait 0.1;tap St05_Input_Btn_1;wait 0.1"
-            + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_1;wait 0.1;tap St05_Input_Btn_Check;wait 1.5");
-        Assert.Equal("Common_01 4", play.gm.ui.text.text_labels.text);
+            + ";tap St05_Input_Btn_2;wait 0.1;tap St05_Input_Btn_1;wait 0.1");
+        Assert.Equal("2012", ((Manager05)play.gm).st05_input.input_text);
+        play.Script("tap St05_Input_Btn_Check;wait 3.5");
+        Assert.Equal("item_pickel_01", play.gm.item.box_state[0]);
         play.NoErrors();
     }
 
