@@ -772,12 +772,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         if (AdUtility.IsAd) {
             // ポーズ解除(ホームアプリから復帰時)
             if (Pause == false) {
+                // サウンドが残っていたら環境音をフェードイン
+                if (SingletonMonoBehaviour<AudioController>.Instance != null) {
+                    AudioController.UnpauseAll(0);
+                }
                 // 最初と最後の章以外は通す
                 if ((stage_num > 0)) {
-                    // サウンドが残っていたら環境音をフェードイン
-                    if (SingletonMonoBehaviour<AudioController>.Instance != null) {
-                        AudioController.UnpauseAll(0);
-                    }
                     // インタースティシャル広告の表示
                     if (ads_limiter == false) {
                         Singleton<AdInterstitial>.Instance.InterstitialShow();
@@ -814,6 +814,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         if (!ads_limiter) {
             AdsBanner(true);
             AdsRectangle(false);
+            // An open close-up keeps the lower banner in its close-up placement.
+            if (up_screen.now_up != string.Empty) {
+                AdsUpBanner(true);
+            }
         }
         up_screen.blocker.SetActive(false);
         // The room blocker stays on while a close-up is open, since the close-up still needs it.
@@ -873,6 +877,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         if (!ads_limiter) {
             AdsBanner(true);
             AdsHint(false);
+            if (up_screen.now_up != string.Empty) {
+                AdsUpBanner(true);
+            }
         }
         up_screen.blocker.SetActive(false);
         if (up_screen.now_up == string.Empty) {
@@ -1040,7 +1047,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             for (int i = 0; i < up_screen.objects.Count; i++) {
                 if (up_screen.objects[i].transform.name == new_obj_name) {
                     AudioController.Play("upscreen");
-                    UpscreenShow(new_obj_name);
+                    UpscreenShow(new_obj_name, "soundoff");
                 }
             }
             // Runs for every 3D tap, whether or not a close-up of that name was opened.
@@ -1460,6 +1467,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         ui.tool.top.obj.SetActive(!enabled);
         ui.tool.bottom.obj.SetActive(!enabled);
         ScreenActive(!enabled);
+        // The room blocker stays on while a close-up is open, since the close-up still needs it.
+        if (up_screen.now_up != string.Empty) {
+            screen.blocker.SetActive(true);
+        }
     }
 
     // 設計図演出

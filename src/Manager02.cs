@@ -487,7 +487,7 @@ public class Manager02 : GameManager
 		// The first knife only gives a hint. The second one starts the cut.
 		if(item.item_state.Contains("item_knife_01")){
 			TextShow("Stage",2);
-		}else if(item.item_state.Contains("item_knife_02")){
+		}else if(item.item_state.Contains("item_knife_02") && item.ItemHaving("item_wood_01")){
 			StartCoroutine(CutWood());
 		}
 	}

@@ -31,7 +31,14 @@ public class UI_Hint : MonoBehaviour
 
         //広告を破棄
         AdInterstitial.Instance.MovieDispose();
+        // The event is static: one handler per hint, taken off again when the hint is destroyed.
+        AdInterstitial.OnMovieEvent -= MovieAdsEvents;
         AdInterstitial.OnMovieEvent += MovieAdsEvents;
+    }
+
+    void OnDestroy()
+    {
+        AdInterstitial.OnMovieEvent -= MovieAdsEvents;
     }
 
     /// <summary>

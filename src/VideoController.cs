@@ -36,7 +36,7 @@ public class VideoController : MonoBehaviour
 
         if (isplaying)
         {
-            if (unity_video.time == 0 || unity_video.time == unity_video.clip.length)
+            if (unity_video.time <= 0 || unity_video.time >= unity_video.clip.length)
             {
                 isplaying = false;
                 play_mode = "stop";

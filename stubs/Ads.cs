@@ -48,7 +48,8 @@ public class AdInterstitial : AdExtension.Singleton<AdInterstitial>
 
     public void InterstitialShow() => Console.WriteLine("[ad] interstitial");
     public void StageSelectAdShow() => Console.WriteLine("[ad] stage select interstitial");
-    public void MovieDispose() => OnMovieEvent = null;
+    /// <summary>No movie is kept, so there is none to dispose.</summary>
+    public void MovieDispose() { }
 
     /// <summary>Shows no movie: reports it finished at once.</summary>
     public void MovieShow()

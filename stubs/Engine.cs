@@ -47,8 +47,10 @@ namespace UnityEngine
         public static string SceneName => scene_name;
         public static IReadOnlyList<GameObject> Objects => objects;
 
+        /// <summary>Ends the current scene, each of its components told OnDestroy, and builds the named one.</summary>
         public static void Load(string name)
         {
+            foreach (var b in behaviours.ToArray()) Send(b, "OnDestroy");
             objects.Clear();
             behaviours.Clear();
             started.Clear();

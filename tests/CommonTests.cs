@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +40,15 @@ public class CommonTests
         play.host.Do("call BtnManager.BtnTap");
         Assert.Equal("Intro_02 2", play.gm.ui.text.text_labels.text);
         Assert.True(play.gm.ui.tool.action.btn_back.activeSelf);
+    }
+
+    [Fact]
+    public void ABracketThatIsNeverClosedScrollsAsText()
+    {
+        var play = Started();
+        play.gm.stage_text.Find(e => e.event_name == "Intro_01").parameters[1].text = "Intro_01 [1";
+        Assert.True(Task.Run(() => play.Do("tap*1")).Wait(TimeSpan.FromSeconds(20)));
+        Assert.Equal("Intro_01 [1", play.gm.ui.text.text_labels.text);
     }
 
     [Fact]

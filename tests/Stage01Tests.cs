@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -87,6 +89,11 @@ public class Stage01PlayTests
         Assert.Contains("hint tab 1: hint02 for stage 1 (placeholder)", play.Look());
         play.Do("call BtnManager.BtnHintClose");
         Assert.Contains("ads: 上段バナー, 下段バナー", play.Look());
+        play.gm.ui.hint.Init();
+        play.host.Load("Stage01");
+        play.Do("wait 8");
+        var movie_event = (Delegate)typeof(AdInterstitial).GetField("OnMovieEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Single(movie_event.GetInvocationList());
     }
 
     [Fact]
@@ -98,6 +105,18 @@ public class Stage01PlayTests
         Assert.Contains("ads: 上段バナー, 下段バナー\n", play.Look());
         Assert.Contains("[sound] pause all", play.output.ToString());
         Assert.Contains("[sound] resume all\n[ad] interstitial", play.output.ToString());
+        play = new Play("Title").Do("wait 2", "pause", "resume");
+        Assert.Contains("> resume\n[sound] resume all", play.output.ToString());
+    }
+
+    [Fact]
+    public void TheRoomStaysBlockedUnderACloseUpAfterAPageTurns()
+    {
+        var play = AfterIntro().Do("tap Sc01_Sketch", "tap St01_Sketchbook_01", "wait 1");
+        Assert.Equal("Sc01_Sketch", play.gm.up_screen.now_up);
+        Assert.True(play.gm.screen.blocker.activeSelf);
+        play.Do("back");
+        Assert.False(play.gm.screen.blocker.activeSelf);
     }
 
     [Theory]
