@@ -31,11 +31,14 @@ public class UI_Hint : MonoBehaviour
 
         //広告を破棄
         AdInterstitial.Instance.MovieDispose();
-        // The event is static: one handler per hint, taken off again when the hint is destroyed.
+        // The event is static: a second Init must not add the handler twice.
         AdInterstitial.OnMovieEvent -= MovieAdsEvents;
         AdInterstitial.OnMovieEvent += MovieAdsEvents;
     }
 
+    /// <summary>
+    /// 破棄時に動画広告コールバックを外す
+    /// </summary>
     void OnDestroy()
     {
         AdInterstitial.OnMovieEvent -= MovieAdsEvents;

@@ -157,7 +157,7 @@ public class UI_Text : MonoBehaviour
         //ゲーム画面内で使う特殊タグ挿入(特殊タグはsc_mess_cong)
         for(int j = 0; j < scroll_text.Length; j++){
             if(!text_completed){
-                //[の後に]が見つかったらタグとして処理（閉じていない[はそのまま表示）
+                //[の後に]が見つかったらタグとして処理(閉じていない[はそのまま表示)
                 if(scroll_text[j] == '[' && scroll_text.IndexOf(']', j) != -1){
                     string temp = scroll_text.Remove(0, j);
                     string temp_tag = temp.Substring(0, temp.IndexOf("]") + 1);
