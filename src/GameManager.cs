@@ -366,7 +366,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         }
     }
     // キャラクターの処理
-    private void TextCharacter(global::SelectCharacter select_chara, SelectSituation select_situ) {
+    private void TextCharacter(SelectCharacter select_chara, SelectSituation select_situ) {
 
         string text = string.Empty;
         text = ui.chara.CharacterName(select_chara);
@@ -380,34 +380,34 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         switch (select_situ) {
             // Single_* situations clear every slot first; Multi_* clear only their own slot, so
             // characters in other slots stay on screen.
-            case global::SelectSituation.None:
+            case SelectSituation.None:
                 ui.chara.CharacterShow(select_chara, "None");
                 break;
-            case global::SelectSituation.Single_Left:
+            case SelectSituation.Single_Left:
                 ui.chara.CharacterHide("all");
                 ui.chara.CharacterShow(select_chara, "Left");
                 break;
-            case global::SelectSituation.Single_Right:
+            case SelectSituation.Single_Right:
                 ui.chara.CharacterHide("all");
                 ui.chara.CharacterShow(select_chara, "Right");
                 break;
-            case global::SelectSituation.Single_Center:
+            case SelectSituation.Single_Center:
                 ui.chara.CharacterHide("all");
                 ui.chara.CharacterShow(select_chara, "Center");
                 break;
-            case global::SelectSituation.Multi_Left:
+            case SelectSituation.Multi_Left:
                 ui.chara.CharacterHide("left");
                 ui.chara.CharacterShow(select_chara, "Left");
                 break;
-            case global::SelectSituation.Multi_Right:
+            case SelectSituation.Multi_Right:
                 ui.chara.CharacterHide("right");
                 ui.chara.CharacterShow(select_chara, "Right");
                 break;
-            case global::SelectSituation.Multi_Center:
+            case SelectSituation.Multi_Center:
                 ui.chara.CharacterHide("center");
                 ui.chara.CharacterShow(select_chara, "Center");
                 break;
-            case global::SelectSituation.TextOnly:
+            case SelectSituation.TextOnly:
                 ui.chara.CharacterHide("all");
                 ui.chara.CharacterShow(select_chara, "TextOnly");
                 break;
@@ -777,7 +777,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
                     AudioController.UnpauseAll(0);
                 }
                 // 最初と最後の章以外は通す
-                if ((stage_num > 0)) {
+                if (stage_num > 0) {
                     // インタースティシャル広告の表示
                     if (ads_limiter == false) {
                         Singleton<AdInterstitial>.Instance.InterstitialShow();
@@ -1403,8 +1403,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
             AudioController.Play("open_07");
         }
 
-        up_screen.sc01_toolbox_open[0].SetActive(open); ;
-        up_screen.sc01_toolbox_open[1].SetActive(!open); ;
+        up_screen.sc01_toolbox_open[0].SetActive(open);
+        up_screen.sc01_toolbox_open[1].SetActive(!open);
     }
     public void Sc03_Drawer_Open(bool open, bool sound = true) {
 
