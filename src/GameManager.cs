@@ -34,7 +34,6 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     
     public int                  intro_flg             { get; set; }             // イントロの開始フラグ
     public int                  clear_flg             { get; set; }             // クリアの表示フラグ
-    public string               str                   { get; set; }             // 押されたテキストのギミック
 
     /// <summary>
     /// スクリプトのインスタンスがロードされた時に呼ばれる関数
@@ -368,8 +367,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     // キャラクターの処理
     private void TextCharacter(SelectCharacter select_chara, SelectSituation select_situ) {
 
-        string text = string.Empty;
-        text = ui.chara.CharacterName(select_chara);
+        string text = ui.chara.CharacterName(select_chara);
 
         // 名前を変更
         if (ui.chara.name_labels != null) {

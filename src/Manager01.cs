@@ -491,7 +491,6 @@ public class Manager01 : GameManager {
         if (invoke_check != null) {
             StopCoroutine(invoke_check);
         }
-        invoke_check = null;
         invoke_check = CheckInvoke();
         btn.top_limiter = true;
         btn.bottom_limiter = true;

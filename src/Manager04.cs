@@ -449,7 +449,6 @@ public class Manager04 : GameManager
         AudioController.Play("input_03");           //再生
         if (invoke_check != null)
             StopCoroutine(invoke_check);
-        invoke_check = null;
         invoke_check = CheckInvoke();               //正解判定
         
         //各判定（インスペクタ）を使用不可に

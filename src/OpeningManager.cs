@@ -63,9 +63,7 @@ public class OpeningManager : GameManager
 
     public override void TapBtnAction()
     {
-        str = ui.text.text_gimmic;
-
-        switch (str)
+        switch (ui.text.text_gimmic)
         {
             default:
                 break;

@@ -74,9 +74,7 @@ public class ResultManager : GameManager
 
     public override void TapBtnAction()
     {
-        str = ui.text.text_gimmic;
-
-        switch (str)
+        switch (ui.text.text_gimmic)
         {
             default:
                 break;

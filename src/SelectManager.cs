@@ -30,8 +30,7 @@ public class SelectManager : GameManager
         {
             AudioController.StopMusic(2f);
             AudioController.Play("btn_start");
-            string stage_str = string.Empty;
-            stage_str = obj.name.Replace("BtnStage", string.Empty);
+            string stage_str = obj.name.Replace("BtnStage", string.Empty);
             StartCoroutine(SceneMove("Stage" + stage_str, ui.top_fade.FadeIn(2)));
             btn_home.GetComponent<Collider2D>().enabled = false;
 

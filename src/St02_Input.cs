@@ -22,7 +22,6 @@ public class St02_Input : MonoBehaviour {
 		}else{
 			if(input_cnt < input_max){
 				input_cnt ++;
-				// Digits must be 0 to 9, because NumberDisplay reads one character per slot.
 				input_text += num;
 				NumberDisplay();
 
@@ -61,7 +60,6 @@ public class St02_Input : MonoBehaviour {
 
 			// display_num needs at least input_cnt entries.
 			for(var i=0; i<input_cnt;i++){
-				int num = int.Parse(input_text.Substring(i, 1));
 				display_num[i].GetComponent<SpriteRenderer>().enabled = true;
 			}
 		}

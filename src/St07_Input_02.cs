@@ -97,7 +97,6 @@ public class St07_Input_02 : MonoBehaviour
 			// display_num needs at least input_cnt entries; digit i lights display slot i.
 			for (int i = 0; i < input_cnt; i++)
 			{
-				int num = int.Parse(input_text.Substring(i, 1));
 				display_num[i].GetComponent<SpriteRenderer>().enabled = true;
 			}
 		}

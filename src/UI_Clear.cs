@@ -16,11 +16,6 @@ public class UI_Clear : MonoBehaviour {
     /// </summary>
     public void Init()
     {
-        // For stage_num 37 this gives 3, and the next line gives 7; only the last two digits
-        // count, so 137 also gives 3 and 7.
-        int sel_num = ((SingletonMonoBehaviour<GameManager>.Instance.stage_num / 10) % 10);      //十の位
-        int stage_num = (SingletonMonoBehaviour<GameManager>.Instance.stage_num % 10);    //一の位
-
         //クリアーフレームの設定
         bases.GetComponent<UI2DSprite>().color = new Color(0, 0, 0, 0);
 

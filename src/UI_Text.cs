@@ -48,7 +48,6 @@ public class UI_Text : MonoBehaviour
      * @param text_num　表示するテキスト番号
      */
     public void TextSkipShow(UILabel label, TextEvent text_event, int text_num){
-        List<string> temp_text = new List<string>();
         text_gimmic = string.Empty;
         
         //ゲーム画面内で使うタグに対応したテキストにする、スキップの場合のタグ処理確認

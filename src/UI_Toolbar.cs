@@ -32,8 +32,6 @@ public class UI_Toolbar : MonoBehaviour
         int bottom_ofs = Act.ActData.GetInt("tool_bottom");
         UI2DSprite now_top = top.obj.GetComponent<UI2DSprite>();
         UI2DSprite now_bottom = bottom.obj.GetComponent<UI2DSprite>();
-        UI2DSprite now_move = move.obj.GetComponent<UI2DSprite>();
-        UI2DSprite now_action = action.obj.GetComponent<UI2DSprite>();
 
         if(GameManager.Instance.stage_num == -1){
             now_top.topAnchor.absolute = 0;
@@ -168,8 +166,6 @@ public class UI_Toolbar : MonoBehaviour
     public void RePosition(){
         UI2DSprite now_top = top.obj.GetComponent<UI2DSprite>();
         UI2DSprite now_bottom = bottom.obj.GetComponent<UI2DSprite>();
-        UI2DSprite now_move = move.obj.GetComponent<UI2DSprite>();
-        UI2DSprite now_action = action.obj.GetComponent<UI2DSprite>();
 
         now_top.topAnchor.absolute = 0;
         now_top.bottomAnchor.absolute = -256;
