@@ -85,7 +85,7 @@ public class Manager02 : GameManager
 	protected override IEnumerator Start()
 	{
 		// 待機
-		yield return StartCoroutine(pt());
+		yield return StartCoroutine(BaseStart());
     
         // A saved flag holds "get" only while that item stage is held. Later stages clear earlier
         // flags, so normally only one knife stage comes back.
@@ -128,7 +128,7 @@ public class Manager02 : GameManager
 	/// base.Start is reached from this plain method because using base inside an iterator gives
 	/// unverifiable code.
 	/// </summary>
-	IEnumerator pt()
+	IEnumerator BaseStart()
 	{
 		return base.Start();
 	}
@@ -273,9 +273,9 @@ public class Manager02 : GameManager
 		// characters long, or Substring throws.
 		if (ui.text.text_gimmic.Contains("ff_"))
 		{
-			string str = ui.text.text_gimmic.Substring(3, 4);
+			string face_num = ui.text.text_gimmic.Substring(3, 4);
 
-			FaceChange(SelectCharacter.Girl, str);
+			FaceChange(SelectCharacter.Girl, face_num);
 		}
 		switch (ui.text.text_gimmic)
 		{

@@ -131,12 +131,12 @@ public class Manager05 : GameManager
 	{
 		base.Gimmic(obj3d, obj2d);
 
-		string	obj3d_num	= string.Empty;
-		string	obj2d_num	= string.Empty;
-		if (obj3d != null) { obj3d_num = obj3d.name; }
-		if (obj2d != null) { obj2d_num = obj2d.name; }
+		string	obj3d_name	= string.Empty;
+		string	obj2d_name	= string.Empty;
+		if (obj3d != null) { obj3d_name = obj3d.name; }
+		if (obj2d != null) { obj2d_name = obj2d.name; }
         
-        switch (obj3d_num)
+        switch (obj3d_name)
         {
 			//**********
 			case "Move": break;
@@ -164,7 +164,7 @@ public class Manager05 : GameManager
 										else					{ FaceChange(SelectCharacter.Girl, "0N00"); TextShow("Stage", 0); }	break;
 		}
 
-        switch (obj2d_num)
+        switch (obj2d_name)
         {
             case "2d":		break;
         }

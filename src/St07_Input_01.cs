@@ -81,10 +81,10 @@ public class St07_Input_01 : MonoBehaviour
 
 		else if (mode == Mode.Color)
 		{
-			SpriteRenderer color = input_objs[num].GetComponent<SpriteRenderer>();
+			SpriteRenderer sprite_renderer = input_objs[num].GetComponent<SpriteRenderer>();
 			// change_color and change_transform need at least input_max entries for the mode in
 			// use.
-			color.color = change_color[input_num[num]];
+			sprite_renderer.color = change_color[input_num[num]];
 		}
 
 		else if (mode == Mode.Position)
