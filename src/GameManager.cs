@@ -1013,15 +1013,15 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
     protected IEnumerator HintTextInit(int num) {
 
         // テキストシートからテキストを降ろす
-        yield return ui.text_dl.Init(num, new string[1] { "hint01" });     // 降ろすシートを指定
+        yield return ui.text_dl.Init(num, new string[] { "hint01" });     // 降ろすシートを指定
         // Each Init replaces the downloaded data, so GetData must read it before the next sheet is
         // requested. The hint02 sheet is read with the key "hint".
         hint_dl = ui.text_dl.GetData("hint");                        // テキストを指定
 
-        yield return ui.text_dl.Init(num, new string[1] { "answer" });     // 降ろすシートを指定
+        yield return ui.text_dl.Init(num, new string[] { "answer" });     // 降ろすシートを指定
         answer_dl = ui.text_dl.GetData("answer");                        // テキストを指定
 
-        yield return ui.text_dl.Init(num, new string[1] { "hint02" });     // 降ろすシートを指定
+        yield return ui.text_dl.Init(num, new string[] { "hint02" });     // 降ろすシートを指定
         hint2_dl = ui.text_dl.GetData("hint");                        // テキストを指定
 
         ui.hint.SetHintText(hint_dl, answer_dl, hint2_dl);                    // ヒントテキスト更新
