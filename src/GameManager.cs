@@ -152,17 +152,17 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         // sprite.
         if (item.item_state.Contains("_up")) {
             // アップスクリーンのオブジェクト名を取得
-            string update = item.item_sprite[item_num].GetAtlasSprite().name;
+            string up_name = item.item_sprite[item_num].GetAtlasSprite().name;
 
-            // updateを開いていたら直接遷移
+            // アイテムのアップスクリーンを開いていたら直接遷移
             if (up_screen.now_up.Contains("item")) {
                 UpscreenBack();
-                UpscreenShow(update, "soundoff");
+                UpscreenShow(up_name, "soundoff");
             }
             else {
                 // 通常のアップスクリーンだったらアップスクを閉じて開く
                 UpscreenClose();
-                UpscreenShow(update, "soundoff");
+                UpscreenShow(up_name, "soundoff");
             }
 
             // 開いたアップスクリーンにテキストをセットする
